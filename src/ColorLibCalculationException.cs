@@ -6,7 +6,8 @@ namespace ColorLibWrapper
     using System.Runtime.Serialization;
 
     /// <summary>
-    /// Thrown by ColorLib when a native call reports false or a conversion fails.
+    /// Raised when a colour calculation cannot produce a result: thrown by ColorLib when a native
+    /// call reports false or a conversion fails.
     /// </summary>
     [Serializable]
     public class ColorLibCalculationException : ApplicationException

@@ -2,7 +2,7 @@ namespace ColorLibWrapper
 {
     using System.Runtime.CompilerServices;
     using System.Runtime.InteropServices;
-    public class ColorSpace
+    namespace ColorSpace
     {
         /// <summary>
         /// Values start at 1; 0 is not a defined member.
@@ -38,41 +38,6 @@ namespace ColorLibWrapper
             E_ACHROMATIC_LLO = 20,
             E_ACHROMATIC_CHI = 12,
             E_ACHROMATIC_CLO = 5
-        }
-
-        /// <summary>
-        /// The values are implicit, 0 to 3. CalculateDE compares against these members, so adding
-        /// one without a branch there falls back to DE_LAB.
-        /// </summary>
-        public enum EDeltaEType
-        {
-            DE_LAB,
-            DE_94,
-            DE_CMC,
-            DE_2000
-        }
-
-        public enum EDensityResponse
-        {
-            FILTER_RED,
-            FILTER_GREEN,
-            FILTER_BLUE,
-            FILTER_SPEC,
-            FILTER_LUMINANCE,
-            FILTER_DEFAULT
-        }
-
-        public enum EDensityStatus
-        {
-            DENSITY_STATUS_RED,
-            DENSITY_STATUS_GREEN,
-            DENSITY_STATUS_BLUE,
-            DENSITY_STATUS_ISOT,
-            DENSITY_STATUS_T,
-            DENSITY_STATUS_A,
-            DENSITY_STATUS_M,
-            DENSITY_STATUS_E,
-            DENSITY_STATUS_DEFAULT
         }
 
         [StructLayout(LayoutKind.Sequential, CharSet=CharSet.Unicode, Pack=4)]
@@ -133,31 +98,6 @@ namespace ColorLibWrapper
             Hexachrome_BLACK_CENTERWVLEN = 9,
             Hexachrome_BLACK_PRIMARYWEIGHT = 10,
             Hexachrome_BLACK_SECONDARYWEIGHT = 11
-        }
-
-        /// <summary>
-        /// Numbering is part of the native contract and indexes EIllumObsNames; do not reorder.
-        /// </summary>
-        public enum EIllumObs
-        {
-            IllumObsA2 = 0,
-            IllumObsA10 = 1,
-            IllumObsC2 = 2,
-            IllumObsC10 = 3,
-            IllumObsD50_2 = 4,
-            IllumObsD50_10 = 5,
-            IllumObsD65_2 = 6,
-            IllumObsD65_10 = 7,
-            IllumObsF2_2 = 8,
-            IllumObsF2_10 = 9,
-            IllumObsF7_2 = 10,
-            IllumObsF7_10 = 11,
-            IllumObsF11_2 = 12,
-            IllumObsF11_10 = 13,
-            IllumObsF12_2 = 14,
-            IllumObsF12_10 = 15,
-            IllumObsD75_2 = 0x10,
-            IllumObsD75_10 = 0x11
         }
 
         /// <summary>

@@ -40,8 +40,7 @@ namespace ColorLibWrapper.ColorSpace
             return String.Format("XYZ: {0}, LAB: {1}", XYZ, LAB);
         }
         /// <summary>
-        /// Two instances are equal when both parts compare equal through their own Equals; null
-        /// parts are equal only to null.
+        /// Two instances are equal when both parts compare equal through their own Equals.
         /// </summary>
         public bool Equals(XYZLAB other)
         {
@@ -62,8 +61,8 @@ namespace ColorLibWrapper.ColorSpace
             unchecked
             {
                 // Multiplying by 397 before the XOR keeps swapped hash values of the two parts
-                // from cancelling out; a null part counts as 0.
-                return ((XYZ != null ? XYZ.GetHashCode() : 0) * 397) ^ (LAB != null ? LAB.GetHashCode() : 0);
+                // from cancelling out.
+                return (XYZ.GetHashCode() * 397) ^ LAB.GetHashCode();
             }
         }
     }
