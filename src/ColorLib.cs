@@ -40,12 +40,11 @@ namespace ColorLibWrapper
             dRed = RGBCuttOff(dRed) * 255.0;
             dGreen = RGBCuttOff(dGreen) * 255.0;
             dBlue = RGBCuttOff(dBlue) * 255.0;
-            // Math.Abs folds a negative channel to its magnitude rather than to 0, so out-of-gamut
-            // colours are not clamped at the low end.
-            int red = (int)Math.Abs(dRed);
-            int green = (int)Math.Abs(dGreen);
-            int blue = (int)Math.Abs(dBlue);
-            // Only the upper bound is clamped, because Color.FromArgb throws for values above 255.
+            // A negative (out-of-gamut) channel is clamped to 0.
+            int red = (int)Math.Max(0.0, dRed);
+            int green = (int)Math.Max(0.0, dGreen);
+            int blue = (int)Math.Max(0.0, dBlue);
+            // The upper bound is clamped too, because Color.FromArgb throws for values above 255.
             // For example, 1.2 * 255 = 306 becomes 255.
             if (red > 0xff)
             {
