@@ -109,19 +109,17 @@ namespace ColorLibWrapper
         {
             if (eDEType == ColorSpace.EDeltaEType.DE_CMC)
             {
-                return this.LabToDEcmc(labStd, labTrial, l, c);
+                return this.LabToDEcmc(labTrial, labStd, l, c);
             }
             if (eDEType == ColorSpace.EDeltaEType.DE_94)
             {
-                return this.LabToDE94(labStd, labTrial, l, c);
+                return this.LabToDE94(labTrial, labStd, l, c);
             }
             if (eDEType == ColorSpace.EDeltaEType.DE_2000)
             {
-                return this.LabToDE2000(labStd, labTrial, l, c);
+                return this.LabToDE2000(labTrial, labStd, l, c);
             }
-            // Argument order flips here: labStd is passed to the LabToDELab parameter named
-            // labTrial. For plain Lab difference the magnitude does not depend on order.
-            return this.LabToDELab(labStd, labTrial);
+            return this.LabToDELab(labTrial, labStd);
         }
 
         /// <summary>
