@@ -11,6 +11,14 @@
  * What stands in for a standard's tables:
  * - Brightness weighs the reflectance with a triangle peaking at 457 nm, 50 nm to either side, in
  *   place of the ISO 2470 blue function.
+ * - The red, green and blue filters (CYAN, MAGENTA and YELLOW_RESPONSE) of StatusA, E, I, T, Ex and
+ *   Txp are triangles around each status's peak wavelength (table StatusBands) in place of the ISO
+ *   5-3 tables; Status I is narrow. Spectral and SpectralX measure within the Status T bands.
+ * - HiFi and Hexachrome responses are sums of triangles (20 nm to either side), one per
+ *   EHiFiWeights / EHexachromeWeights slot, centred at that slot's centre wavelength and weighted
+ *   by that slot of the response's weight array. Their starting values are HiFi* and Hex* below.
+ * - SpectralX lets a density maximum through when it reaches MinTolerance / 100 and rises above the
+ *   lowest spectral density by ChromaticCTolerance percent of itself.
  */
 #include <lcms2.h>
 #include <math.h>
@@ -22,11 +30,37 @@
 #define NILLUMOBS 18
 #define COLORD_DIR "/usr/share/colord/"
 
+enum { VISUAL, CYAN, MAGENTA, YELLOW, HIFI_RED, HIFI_GREEN, HIFI_BLUE, HEX_W1, HEX_W2, INVALID_RESPONSE };
+enum { StatusA, StatusE, StatusI, StatusT, Spectral, SpectralX, StatusHiFi, StatusHexachrome, StatusEx, StatusTxp };
+enum { NHIFI = 9, NHEX = 12, D50_2 = 4 };
+
+typedef struct { double Value; int nReflIndex; } __attribute__((packed)) MAXDENINFO;
+
 static double Cmf[2][3][NW];        /* [2 or 10 degree][x, y, z][sample] */
 static double Illum[NILLUMOBS / 2][NW];
 static int Loaded = -1;
 
 static double AchromaticLHi = 70, AchromaticLLo = 20, AchromaticCHi = 12, AchromaticCLo = 5;
+static double SpectralXMinTolerance = 40, SpectralXChromaticCTolerance = 40;
+static double SpectralXBandFactor[3] = { 30, 50, 20 };
+
+/* Peak and half-width (nm) of the red, green and blue filters of StatusA, E, I, T, Ex and Txp. */
+static const double StatusBands[10][3][2] = {
+    [StatusA] = { { 610, 50 }, { 540, 50 }, { 440, 50 } },
+    [StatusE] = { { 610, 50 }, { 540, 50 }, { 430, 40 } },
+    [StatusI] = { { 625, 20 }, { 535, 20 }, { 430, 20 } },
+    [StatusT] = { { 610, 60 }, { 540, 60 }, { 440, 60 } },
+    [StatusEx] = { { 620, 50 }, { 540, 50 }, { 440, 50 } },
+    [StatusTxp] = { { 600, 60 }, { 540, 60 }, { 450, 60 } },
+};
+
+static double HiFiCenter[NHIFI] = { 620, 600, 640, 530, 510, 550, 450, 430, 470 };
+static double HiFiRed[NHIFI] = { 1, 0.5, 0.5 };
+static double HiFiGreen[NHIFI] = { 0, 0, 0, 1, 0.5, 0.5 };
+static double HiFiBlue[NHIFI] = { 0, 0, 0, 0, 0, 0, 1, 0.5, 0.5 };
+static double HexCenter[NHEX] = { 620, 600, 640, 530, 510, 550, 450, 430, 470, 590, 570, 610 };
+static double HexWeight1[NHEX] = { 1, 0, 0, 1, 0, 0, 1, 0, 0, 1, 0, 0 };
+static double HexWeight2[NHEX] = { 0, 0.5, 0.5, 0, 0.5, 0.5, 0, 0.5, 0.5, 0, 0.5, 0.5 };
 
 static double Wavelen(int i) { return 400.0 + 10.0 * i; }
 
@@ -296,5 +330,295 @@ int ReflToWhiteE313_98(const double* r, int io, double* white)
     cmsXYZ2xyY(&s, &xyz);
     cmsXYZ2xyY(&n, &w);
     *white = xyz.Y + 800 * (n.x - s.x) + 1700 * (n.y - s.y);
+    return 1;
+}
+
+/* The 31 weights of a status and response; 0 for a response that the status does not have. */
+static int Response(int status, int resp, double w[NW])
+{
+    const double *centre, *weight;
+    int n = NHIFI;
+    double sum = 0;
+    if (status < StatusA || status > StatusTxp || !LoadData()) return 0;
+    if (resp == VISUAL) {
+        memcpy(w, Cmf[0][1], sizeof(double) * NW);
+        return 1;
+    }
+    if (resp >= CYAN && resp <= YELLOW && status != StatusHiFi && status != StatusHexachrome) {
+        const double* band = StatusBands[status == Spectral || status == SpectralX ? StatusT : status][resp - CYAN];
+        for (int i = 0; i < NW; i++) w[i] = Triangle(Wavelen(i), band[0], band[1]);
+        return 1;
+    }
+    if (status == StatusHiFi && resp >= HIFI_RED && resp <= HIFI_BLUE) {
+        centre = HiFiCenter;
+        weight = resp == HIFI_RED ? HiFiRed : resp == HIFI_GREEN ? HiFiGreen : HiFiBlue;
+    } else if (status == StatusHexachrome && (resp == HEX_W1 || resp == HEX_W2)) {
+        centre = HexCenter;
+        weight = resp == HEX_W1 ? HexWeight1 : HexWeight2;
+        n = NHEX;
+    } else {
+        return 0;
+    }
+    for (int i = 0; i < NW; i++) {
+        w[i] = 0;
+        for (int k = 0; k < n; k++) w[i] += centre[k] > 0 ? weight[k] * Triangle(Wavelen(i), centre[k], 20) : 0;
+        sum += w[i];
+    }
+    return sum > 0;
+}
+
+static int CompareMaxima(const void* a, const void* b)
+{
+    double d = ((const MAXDENINFO*)b)->Value - ((const MAXDENINFO*)a)->Value;
+    return (d > 0) - (d < 0);
+}
+
+/* Spectral density maxima, highest first; -1 for a reflectance that is not above 0. */
+static int MaxDensityPoints(const double* r, MAXDENINFO out[NW])
+{
+    double d[NW];
+    int n = 0;
+    for (int i = 0; i < NW; i++) {
+        if (!(r[i] > 0)) return -1;
+        d[i] = -log10(r[i]);
+    }
+    /* A run of equal densities, both of whose neighbours are lower, is one maximum at its start. */
+    for (int i = 0, j; i < NW; i = j + 1) {
+        for (j = i; j + 1 < NW && d[j + 1] == d[i]; j++) {}
+        if ((i == 0 || d[i - 1] < d[i]) && (j == NW - 1 || d[j + 1] < d[i])) out[n++] = (MAXDENINFO){ d[i], i };
+    }
+    qsort(out, n, sizeof *out, CompareMaxima);
+    return n;
+}
+
+/* The reflectance index of the strongest maximum that the tolerances let through, or -1. */
+static int ChooseBP(const double* r, const MAXDENINFO* infos, int n)
+{
+    double dmin = INFINITY;
+    int best = -1;
+    for (int i = 0; i < NW; i++) dmin = fmin(dmin, -log10(r[i]));
+    for (int k = 0; k < n; k++) {
+        double v = infos[k].Value;
+        if (v >= SpectralXMinTolerance / 100 && (v - dmin) / v * 100 >= SpectralXChromaticCTolerance
+            && (best < 0 || v > infos[best].Value))
+            best = k;
+    }
+    return best < 0 ? -1 : infos[best].nReflIndex;
+}
+
+/* SpectralX: the density at the chosen wavelength of the band, weighted over its neighbours. */
+static int SpectralXDensity(const double* r, const double* paper, const double w[NW], double* d, int* idx)
+{
+    MAXDENINFO peaks[NW];
+    double sum = 0, psum = 0, norm = 0;
+    int n = MaxDensityPoints(r, peaks), inband = 0;
+    if (n < 0) return 0;
+    for (int k = 0; k < n; k++)
+        if (w[peaks[k].nReflIndex] > 0) peaks[inband++] = peaks[k];
+    /* No maximum let through: the lowest reflectance in the band, as Spectral measures. */
+    if ((*idx = ChooseBP(r, peaks, inband)) < 0)
+        for (int i = 0; i < NW; i++)
+            if (w[i] > 0 && (*idx < 0 || r[i] < r[*idx])) *idx = i;
+    for (int k = -1; k <= 1; k++) {
+        int j = *idx + k;
+        if (j < 0 || j >= NW) continue;
+        sum += SpectralXBandFactor[k + 1] * r[j];
+        psum += SpectralXBandFactor[k + 1] * (paper ? paper[j] : 1.0);
+        norm += SpectralXBandFactor[k + 1];
+    }
+    if (!(norm > 0 && sum > 0 && psum > 0)) return 0;
+    *d = log10(psum / sum);
+    return 1;
+}
+
+/* D = -log10(sum R W / sum W), or of the lowest reflectance in the band for Spectral. */
+static int AbsDensity(const double* r, const double w[NW], int status, double* d)
+{
+    double sum = 0, norm = 0, min = INFINITY;
+    for (int i = 0; i < NW; i++) {
+        if (w[i] > 0) min = fmin(min, r[i]);
+        sum += r[i] * w[i];
+        norm += w[i];
+    }
+    double refl = status == Spectral ? min : sum / norm;
+    if (!(refl > 0)) return 0;
+    *d = -log10(refl);
+    return 1;
+}
+
+/* The density less the paper's; a null paper gives the absolute density. */
+static int Density(const double* r, const double* paper, int status, int resp, double* d)
+{
+    double w[NW], p = 0;
+    int idx;
+    if (!r || !Response(status, resp, w)) return 0;
+    if (status == SpectralX) return SpectralXDensity(r, paper, w, d, &idx);
+    if (!AbsDensity(r, w, status, d) || (paper && !AbsDensity(paper, w, status, &p))) return 0;
+    *d -= p;
+    return 1;
+}
+
+int ReflToReflDensity(const double* r, int status, int filter, double* d) { return d && Density(r, NULL, status, filter, d); }
+
+int ReflToDensity(const double* r, const double* paper, int status, int filter, double* d)
+{
+    return d && Density(r, paper, status, filter, d);
+}
+
+/* VISUAL_RESPONSE for an achromatic colour, else the C, M or Y filter with the highest density. */
+int DetermineDensityResponse(const double* r, int status, const double* paper)
+{
+    cmsCIELab lab;
+    double best = -INFINITY, d;
+    int resp = INVALID_RESPONSE;
+    if (!ToLab(r, D50_2, &lab)) return INVALID_RESPONSE;
+    if (!Chromatic(&lab)) return VISUAL;
+    for (int f = CYAN; f <= YELLOW; f++) {
+        if (!Density(r, paper, status, f, &d)) return INVALID_RESPONSE;
+        if (d > best) {
+            best = d;
+            resp = f;
+        }
+    }
+    return resp;
+}
+
+int DensitytoIntegratedRefl(double den, int status, int filter, double* refl)
+{
+    double w[NW];
+    if (!refl || !Response(status, filter, w)) return 0;
+    *refl = pow(10, -den);
+    return 1;
+}
+
+int GetNormalizedDensityWeights(int status, int resp, double* w, double* start, double* peak, double* end)
+{
+    double sum = 0;
+    int first = -1, last = 0, top = 0;
+    if (!w || !start || !peak || !end || !Response(status, resp, w)) return 0;
+    for (int i = 0; i < NW; i++) sum += w[i];
+    for (int i = 0; i < NW; i++) {
+        w[i] /= sum;
+        if (w[i] == 0) continue;
+        if (first < 0) first = i;
+        last = i;
+        if (w[i] > w[top]) top = i;
+    }
+    *start = Wavelen(first);
+    *peak = Wavelen(top);
+    *end = Wavelen(last);
+    return 1;
+}
+
+static void CopyIfGiven(double* to, const double* from, int n)
+{
+    if (to && from) memcpy(to, from, sizeof(double) * n);
+}
+
+void SetHiFiConstants(const double* centre, const double* red, const double* green, const double* blue)
+{
+    CopyIfGiven(HiFiCenter, centre, NHIFI);
+    CopyIfGiven(HiFiRed, red, NHIFI);
+    CopyIfGiven(HiFiGreen, green, NHIFI);
+    CopyIfGiven(HiFiBlue, blue, NHIFI);
+}
+
+/* The getters take the address of each array (ref double[] in .NET). */
+void GetHiFiConstants(double** centre, double** red, double** green, double** blue)
+{
+    CopyIfGiven(*centre, HiFiCenter, NHIFI);
+    CopyIfGiven(*red, HiFiRed, NHIFI);
+    CopyIfGiven(*green, HiFiGreen, NHIFI);
+    CopyIfGiven(*blue, HiFiBlue, NHIFI);
+}
+
+void SetHexachromeConstants(const double* centre, const double* weight1, const double* weight2)
+{
+    CopyIfGiven(HexCenter, centre, NHEX);
+    CopyIfGiven(HexWeight1, weight1, NHEX);
+    CopyIfGiven(HexWeight2, weight2, NHEX);
+}
+
+void GetHexachromeConstants(double** centre, double** weight1, double** weight2)
+{
+    CopyIfGiven(*centre, HexCenter, NHEX);
+    CopyIfGiven(*weight1, HexWeight1, NHEX);
+    CopyIfGiven(*weight2, HexWeight2, NHEX);
+}
+
+void GetSpectralXConstants(double* minTol, double* chromaticTol, double* band0, double* band1, double* band2)
+{
+    *minTol = SpectralXMinTolerance;
+    *chromaticTol = SpectralXChromaticCTolerance;
+    *band0 = SpectralXBandFactor[0];
+    *band1 = SpectralXBandFactor[1];
+    *band2 = SpectralXBandFactor[2];
+}
+
+void SetSpectralXConstants(double minTol, double chromaticTol, double band0, double band1, double band2)
+{
+    SpectralXMinTolerance = minTol;
+    SpectralXChromaticCTolerance = chromaticTol;
+    SpectralXBandFactor[0] = band0;
+    SpectralXBandFactor[1] = band1;
+    SpectralXBandFactor[2] = band2;
+}
+
+/* The address of a MAXDENINFO array (ref in .NET) that gets n entries, zero past the last maximum. */
+int FindMaxDensityPoints(const double* r, MAXDENINFO** infos, int n)
+{
+    MAXDENINFO peaks[NW];
+    int count;
+    if (!r || !infos || !*infos || n <= 0 || (count = MaxDensityPoints(r, peaks)) < 0) return 0;
+    for (int k = 0; k < n; k++) (*infos)[k] = k < count ? peaks[k] : (MAXDENINFO){ 0, 0 };
+    return 1;
+}
+
+int ChooseBPWavelen(const double* r, const MAXDENINFO* infos, int n)
+{
+    for (int i = 0; r && i < NW; i++)
+        if (!(r[i] > 0)) return -1;
+    return r && infos && n >= 0 ? ChooseBP(r, infos, n) : -1;
+}
+
+int CalculateSpectralXDensity(const double* r, const double* paper, int filter, double* d, int* idx)
+{
+    double w[NW];
+    return r && d && idx && Response(SpectralX, filter, w) && SpectralXDensity(r, paper, w, d, idx);
+}
+
+/* The sample raised to the power k (R' = R^k) for which its density equals the standard's. */
+int ColorAtEquivalentDensity(const double* std, const double* smp, int type, double* adj)
+{
+    int f = DetermineDensityResponse(std, type, NULL);
+    double ds, dm, k = 1, tmp[NW];
+    if (!smp || !adj || !Density(std, NULL, type, f, &ds) || !Density(smp, NULL, type, f, &dm) || ds <= 0) return 0;
+    memcpy(tmp, smp, sizeof tmp);
+    for (int it = 0; it < 100 && fabs(dm - ds) > 1e-12; it++) {
+        if (dm <= 0) return 0;
+        k *= ds / dm;
+        for (int i = 0; i < NW; i++) tmp[i] = pow(smp[i], k);
+        if (!Density(tmp, NULL, type, f, &dm)) return 0;
+    }
+    memcpy(adj, tmp, sizeof tmp);
+    return 1;
+}
+
+/* Intercept of the least-squares line through (Status T density, polarised value) of R, G and B. */
+int ReflToPolIntercept(const double* r, double red, double green, double blue, double* intercept)
+{
+    double x[3], y[3] = { red, green, blue }, mx = 0, my = 0, sxy = 0, sxx = 0;
+    if (!intercept) return 0;
+    for (int k = 0; k < 3; k++) {
+        if (!Density(r, NULL, StatusT, CYAN + k, &x[k])) return 0;
+        mx += x[k] / 3;
+        my += y[k] / 3;
+    }
+    for (int k = 0; k < 3; k++) {
+        sxy += (x[k] - mx) * (y[k] - my);
+        sxx += (x[k] - mx) * (x[k] - mx);
+    }
+    if (sxx <= 0) return 0;
+    *intercept = my - sxy / sxx * mx;
     return 1;
 }
