@@ -622,3 +622,123 @@ int ReflToPolIntercept(const double* r, double red, double green, double blue, d
     *intercept = my - sxy / sxx * mx;
     return 1;
 }
+
+/* Murray-Davies dot area, with the compensation factor as the Yule-Nielsen n (1: Murray-Davies). */
+int DensityToDotArea(double ds, double dt, double n, double* area)
+{
+    if (!area || n <= 0 || ds <= 0) return 0;
+    *area = (1 - pow(10, -dt / n)) / (1 - pow(10, -ds / n)) * 100;
+    return 1;
+}
+
+int DensityFromDotArea(double ds, double area, double n, double* dt)
+{
+    double t = 1 - area / 100 * (1 - pow(10, -ds / n));
+    if (!dt || n <= 0 || ds <= 0 || t <= 0) return 0;
+    *dt = -n * log10(t);
+    return 1;
+}
+
+int ReflToDotArea(const double* solid, const double* tint, const double* paper, int status, int filter, double n, double* area)
+{
+    double ds, dt;
+    return Density(solid, paper, status, filter, &ds) && Density(tint, paper, status, filter, &dt) && DensityToDotArea(ds, dt, n, area);
+}
+
+int ReflToDotGain(const double* solid, const double* tint, const double* paper, int status, int filter, double n, int screen, double* gain)
+{
+    if (!gain || !ReflToDotArea(solid, tint, paper, status, filter, n, gain)) return 0;
+    *gain -= screen;
+    return 1;
+}
+
+int DensityToPrintContrast(double ds, double dt, double* contrast)
+{
+    if (!contrast || ds == 0) return 0;
+    *contrast = (ds - dt) / ds * 100;
+    return 1;
+}
+
+int ReflToPrintContrast(const double* solid, const double* tint, const double* paper, int status, int filter, double* contrast)
+{
+    double ds, dt;
+    return Density(solid, paper, status, filter, &ds) && Density(tint, paper, status, filter, &dt) && DensityToPrintContrast(ds, dt, contrast);
+}
+
+/* Preucil: (Dop - D of the ink under) / D of the ink over x 100. */
+int DensityToTrap(double dop, double dover, double dunder, double* trap)
+{
+    if (!trap || dover == 0) return 0;
+    *trap = (dop - dunder) / dover * 100;
+    return 1;
+}
+
+int ReflToTrap(const double* top, const double* bottom, const double* overprint, const double* paper, int status, int filter, double* trap)
+{
+    double dover, dunder, dop;
+    return Density(top, paper, status, filter, &dover) && Density(bottom, paper, status, filter, &dunder)
+        && Density(overprint, paper, status, filter, &dop) && DensityToTrap(dop, dover, dunder, trap);
+}
+
+/* With H, M and L the highest, middle and lowest density: hue error (M - L) / (H - L), grayness L / H. */
+int DensityToHueGray(double c, double m, double y, double* gray, double* hue)
+{
+    double h = fmax(c, fmax(m, y)), l = fmin(c, fmin(m, y)), mid = c + m + y - h - l;
+    if (!gray || !hue || h <= 0) return 0;
+    *hue = h > l ? (mid - l) / (h - l) * 100 : 0;
+    *gray = l / h * 100;
+    return 1;
+}
+
+int ReflToHueGray(const double* r, const double* paper, int status, double* gray, double* hue)
+{
+    double d[3];
+    for (int k = 0; k < 3; k++)
+        if (!Density(r, paper, status, CYAN + k, &d[k])) return 0;
+    return DensityToHueGray(d[0], d[1], d[2], gray, hue);
+}
+
+/* The overprint of transparent inks: the product of their reflectances. */
+int Combine3InkColors(const double* ink1, const double* ink2, const double* ink3, double* out)
+{
+    if (!ink1 || !ink2 || !out) return 0;
+    for (int i = 0; i < NW; i++) out[i] = ink1[i] * ink2[i] * (ink3 ? ink3[i] : 1.0);
+    return 1;
+}
+
+int CombineInkColors(const double* ink1, const double* ink2, double* out) { return Combine3InkColors(ink1, ink2, NULL, out); }
+
+/* Spectral Neugebauer tint of 1 to 3 inks on the paper, Demichel weights, in the Yule-Nielsen form. */
+static int Estimate(int n, const double* inks[3], const int* percent, const double* paper, double* out, double yn)
+{
+    if (n < 1 || n > 3 || !percent || !paper || !out) return 0;
+    for (int k = 0; k < n; k++)
+        if (!inks[k] || percent[k] < 0 || percent[k] > 100) return 0;
+    for (int i = 0; i < NW; i++) {
+        double sum = 0;
+        /* Each subset of the inks is one Neugebauer primary: the paper times each ink relative to it. */
+        for (int set = 0; set < 1 << n; set++) {
+            double weight = 1, primary = paper[i];
+            for (int k = 0; k < n; k++) {
+                double a = percent[k] / 100.0;
+                weight *= set & 1 << k ? a : 1 - a;
+                if (set & 1 << k) primary = paper[i] > 0 ? primary * inks[k][i] / paper[i] : 0;
+            }
+            sum += weight * pow(primary, 1 / yn);
+        }
+        out[i] = pow(sum, yn);
+    }
+    return 1;
+}
+
+int EstimateReflsEx(int n, const double* ink0, const double* ink1, const double* ink2, const int* percent, const double* paper, double* out)
+{
+    const double* inks[3] = { ink0, ink1, ink2 };
+    return Estimate(n, inks, percent, paper, out, 1);
+}
+
+int EstimateReflsExForBestVisualColor(int n, const double* ink0, const double* ink1, const double* ink2, const int* percent, const double* paper, double* out)
+{
+    const double* inks[3] = { ink0, ink1, ink2 };
+    return Estimate(n, inks, percent, paper, out, 2);
+}
