@@ -105,7 +105,7 @@ static int LoadData(void)
     double t = 7504.0, xd = -2.0064e9 / (t * t * t) + 1.9018e6 / (t * t) + 0.24748e3 / t + 0.237040;
     double yd = -3.0 * xd * xd + 2.870 * xd - 0.275, m = 0.0241 + 0.2562 * xd - 0.7341 * yd;
     double m1 = (-1.3515 - 1.7703 * xd + 5.9114 * yd) / m, m2 = (0.0300 - 31.4424 * xd + 30.0717 * yd) / m;
-    for (int i = 0; i < NW; i++) Illum[8][i] = daylight[0][i] + m1 * daylight[1][i] + m2 * daylight[2][i];
+    for (int i = 0; Loaded && i < NW; i++) Illum[8][i] = daylight[0][i] + m1 * daylight[1][i] + m2 * daylight[2][i];
     return Loaded;
 }
 
