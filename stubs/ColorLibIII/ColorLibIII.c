@@ -138,12 +138,17 @@ int ReflToXYZ(const double* r, int io, cmsCIEXYZ* xyz) { return r && xyz && ToXY
 
 int ReflToCIELAB(const double* r, int io, cmsCIELab* lab) { return lab && ToLab(r, io, lab); }
 
+int CIELabToCIELCH(const cmsCIELab* lab, cmsCIELCh* lch)
+{
+    if (!lab || !lch) return 0;
+    cmsLab2LCh(lch, lab);
+    return 1;
+}
+
 int ReflToCIELCH(const double* r, int io, cmsCIELCh* lch)
 {
     cmsCIELab lab;
-    if (!lch || !ToLab(r, io, &lab)) return 0;
-    cmsLab2LCh(lch, &lab);
-    return 1;
+    return ToLab(r, io, &lab) && CIELabToCIELCH(&lab, lch);
 }
 
 int ReflToHunterLAB(const double* r, int io, cmsCIELab* lab)
@@ -168,9 +173,7 @@ int XYZToCIELab(const cmsCIEXYZ* xyz, int io, cmsCIELab* lab)
 int XYZToCIELCH(const cmsCIEXYZ* xyz, int io, cmsCIELCh* lch)
 {
     cmsCIELab lab;
-    if (!lch || !XYZToCIELab(xyz, io, &lab)) return 0;
-    cmsLab2LCh(lch, &lab);
-    return 1;
+    return XYZToCIELab(xyz, io, &lab) && CIELabToCIELCH(&lab, lch);
 }
 
 int LabToXYZ(const cmsCIELab* lab, int io, cmsCIEXYZ* xyz)
@@ -178,13 +181,6 @@ int LabToXYZ(const cmsCIELab* lab, int io, cmsCIEXYZ* xyz)
     cmsCIEXYZ white;
     if (!lab || !xyz || !ToXYZ(NULL, io, &white)) return 0;
     cmsLab2XYZ(&white, xyz, lab);
-    return 1;
-}
-
-int CIELabToCIELCH(const cmsCIELab* lab, cmsCIELCh* lch)
-{
-    if (!lab || !lch) return 0;
-    cmsLab2LCh(lch, lab);
     return 1;
 }
 

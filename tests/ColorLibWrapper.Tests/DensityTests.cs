@@ -11,7 +11,6 @@ namespace ColorLibWrapper.Tests
     public class DensityTests
     {
         private readonly ColorLib colorLib = new ColorLib();
-        private static readonly double[] Paper = Spectra.Flat(0.9);
 
         [Fact]
         public void Density_OfCyanIsHighestWithTheCyanResponseAndLowerLessThePaper()
@@ -19,7 +18,7 @@ namespace ColorLibWrapper.Tests
             double[] densities = new[] { EDensityResponse.CYAN_RESPONSE, EDensityResponse.MAGENTA_RESPONSE, EDensityResponse.YELLOW_RESPONSE }
                 .Select(eFilter => colorLib.ReflToReflDensity(Spectra.Cyan, EDensityStatus.StatusT, eFilter)).ToArray();
             Assert.Equal(densities.Max(), densities[0]);
-            double dRelative = colorLib.ReflToDensity(Spectra.Cyan, Paper, EDensityStatus.StatusT, EDensityResponse.CYAN_RESPONSE);
+            double dRelative = colorLib.ReflToDensity(Spectra.Cyan, Spectra.Paper, EDensityStatus.StatusT, EDensityResponse.CYAN_RESPONSE);
             Assert.Equal(densities[0] + Math.Log10(0.9), dRelative, 9);
             Assert.Equal(densities[0], colorLib.ReflToDensity(Spectra.Cyan, null, EDensityStatus.StatusT, EDensityResponse.CYAN_RESPONSE), 9);
             // Spectral: the lowest reflectance in the band, 0.1 at 620 nm.
@@ -30,7 +29,7 @@ namespace ColorLibWrapper.Tests
         [Fact]
         public void DetermineDensityResponse_PicksTheFilterOrVisual()
         {
-            Assert.Equal((int)EDensityResponse.CYAN_RESPONSE, ColorLib.DetermineDensityResponse(Spectra.Cyan, EDensityStatus.StatusE, Paper));
+            Assert.Equal((int)EDensityResponse.CYAN_RESPONSE, ColorLib.DetermineDensityResponse(Spectra.Cyan, EDensityStatus.StatusE, Spectra.Paper));
             Assert.Equal((int)EDensityResponse.MAGENTA_RESPONSE, ColorLib.DetermineDensityResponse(Spectra.Magenta, EDensityStatus.StatusA, null));
             Assert.Equal((int)EDensityResponse.YELLOW_RESPONSE, ColorLib.DetermineDensityResponse(Spectra.Yellow, EDensityStatus.StatusT, null));
             Assert.Equal((int)EDensityResponse.VISUAL_RESPONSE, ColorLib.DetermineDensityResponse(Spectra.Flat(0.3), EDensityStatus.StatusT, null));
@@ -152,7 +151,7 @@ namespace ColorLibWrapper.Tests
         public void AResponseItsStatusLacks_Fails()
         {
             Assert.Throws<ColorLibCalculationException>(() => colorLib.ReflToReflDensity(Spectra.Cyan, EDensityStatus.StatusHiFi, EDensityResponse.CYAN_RESPONSE));
-            Assert.Throws<ColorLibCalculationException>(() => colorLib.ReflToDensity(Spectra.Cyan, Paper, EDensityStatus.StatusT, EDensityResponse.INVALID_RESPONSE));
+            Assert.Throws<ColorLibCalculationException>(() => colorLib.ReflToDensity(Spectra.Cyan, Spectra.Paper, EDensityStatus.StatusT, EDensityResponse.INVALID_RESPONSE));
             double dRefl = 0;
             Assert.False(ColorLib.DensitytoIntegratedRefl(1.0, EDensityStatus.StatusA, (int)EDensityResponse.HEX_WEIGHT1_RESPONSE, ref dRefl));
             Assert.Equal((int)EDensityResponse.INVALID_RESPONSE, ColorLib.DetermineDensityResponse(Spectra.Cyan, EDensityStatus.StatusHexachrome, null));

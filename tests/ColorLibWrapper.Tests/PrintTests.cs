@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using ColorLibWrapper.ColorSpace;
 using Xunit;
 
@@ -10,7 +11,6 @@ namespace ColorLibWrapper.Tests
     public class PrintTests
     {
         private readonly ColorLib colorLib = new ColorLib();
-        private static readonly double[] Paper = Spectra.Flat(0.9);
 
         [Fact]
         public void DotArea_IsMurrayDaviesAndInvertsToTheTintDensity()
@@ -28,17 +28,13 @@ namespace ColorLibWrapper.Tests
         public void DotAreaAndGain_FromSpectraRelativeToThePaper()
         {
             // The solid is the cyan spectrum; a 50% Murray-Davies tint is the mean of solid and paper.
-            double[] dTint = Spectra.Make(nm => 0.0);
-            for (int i = 0; i < dTint.Length; i++)
-            {
-                dTint[i] = 0.5 * (Spectra.Cyan[i] + Paper[i]);
-            }
+            double[] dTint = Spectra.Cyan.Zip(Spectra.Paper, (dCyan, dPaper) => 0.5 * (dCyan + dPaper)).ToArray();
             double dDotArea = 0, dDotGain = 0;
-            Assert.True(ColorLib.ReflToDotArea(Spectra.Cyan, dTint, Paper, EDensityStatus.StatusT, EDensityResponse.CYAN_RESPONSE, 1.0, ref dDotArea));
+            Assert.True(ColorLib.ReflToDotArea(Spectra.Cyan, dTint, Spectra.Paper, EDensityStatus.StatusT, EDensityResponse.CYAN_RESPONSE, 1.0, ref dDotArea));
             Assert.Equal(50.0, dDotArea, 9);
-            Assert.True(ColorLib.ReflToDotGain(Spectra.Cyan, dTint, Paper, EDensityStatus.StatusT, EDensityResponse.CYAN_RESPONSE, 1.0, 40, ref dDotGain));
+            Assert.True(ColorLib.ReflToDotGain(Spectra.Cyan, dTint, Spectra.Paper, EDensityStatus.StatusT, EDensityResponse.CYAN_RESPONSE, 1.0, 40, ref dDotGain));
             Assert.Equal(10.0, dDotGain, 9);
-            Assert.False(ColorLib.ReflToDotArea(Spectra.Cyan, dTint, Paper, EDensityStatus.StatusT, EDensityResponse.HIFI_RED_RESPONSE, 1.0, ref dDotArea));
+            Assert.False(ColorLib.ReflToDotArea(Spectra.Cyan, dTint, Spectra.Paper, EDensityStatus.StatusT, EDensityResponse.HIFI_RED_RESPONSE, 1.0, ref dDotArea));
         }
 
         [Fact]
@@ -69,7 +65,7 @@ namespace ColorLibWrapper.Tests
             Assert.True(ColorLib.DensityToHueGray(0.2, 1.4, 0.6, ref dGrayness, ref dHueError));
             Assert.Equal(100.0 / 3.0, dHueError, 9);
             Assert.Equal(100.0 / 7.0, dGrayness, 9);
-            Assert.True(ColorLib.ReflToHueGray(Spectra.Flat(0.25), Paper, EDensityStatus.StatusT, ref dGrayness, ref dHueError));
+            Assert.True(ColorLib.ReflToHueGray(Spectra.Flat(0.25), Spectra.Paper, EDensityStatus.StatusT, ref dGrayness, ref dHueError));
             Assert.Equal(new[] { 100.0, 0.0 }, new[] { Math.Round(dGrayness, 9), dHueError });
             Assert.False(ColorLib.DensityToHueGray(0.0, 0.0, 0.0, ref dGrayness, ref dHueError));
         }
@@ -77,7 +73,7 @@ namespace ColorLibWrapper.Tests
         [Fact]
         public void CombineInkColors_MultipliesTheReflectances()
         {
-            Assert.Equal(0.9 * 0.5, colorLib.CombineInkColors(Paper, Spectra.Flat(0.5))[3], 12);
+            Assert.Equal(0.9 * 0.5, colorLib.CombineInkColors(Spectra.Paper, Spectra.Flat(0.5))[3], 12);
             Assert.Equal(Spectra.Cyan[22] * Spectra.Magenta[22] * Spectra.Yellow[22], colorLib.Combine3InkColors(Spectra.Cyan, Spectra.Magenta, Spectra.Yellow)[22], 12);
         }
 
@@ -85,13 +81,13 @@ namespace ColorLibWrapper.Tests
         public void EstimateRefls_MixesTheInksOnThePaper()
         {
             double[][] inks = new[] { Spectra.Cyan, Spectra.Magenta, Spectra.Yellow };
-            Assert.Equal(Spectra.Cyan, colorLib.EstimateRefls(1, inks, new[] { 100 }, Paper), new Tolerance());
-            Assert.Equal(Paper, colorLib.EstimateRefls(3, inks, new[] { 0, 0, 0 }, Paper), new Tolerance());
+            Assert.Equal(Spectra.Cyan, colorLib.EstimateRefls(1, inks, new[] { 100 }, Spectra.Paper), new Tolerance());
+            Assert.Equal(Spectra.Paper, colorLib.EstimateRefls(3, inks, new[] { 0, 0, 0 }, Spectra.Paper), new Tolerance());
             // Half cyan, half magenta: Demichel weights of 1/4 for paper, each ink and their overprint.
-            double[] dMix = colorLib.EstimateRefls(2, inks, new[] { 50, 50 }, Paper);
+            double[] dMix = colorLib.EstimateRefls(2, inks, new[] { 50, 50 }, Spectra.Paper);
             Assert.Equal(0.25 * (0.9 + Spectra.Cyan[13] + Spectra.Magenta[13] + Spectra.Cyan[13] * Spectra.Magenta[13] / 0.9), dMix[13], 12);
             // Yule-Nielsen n = 2 gives a darker half tone than Murray-Davies.
-            double[] dBest = colorLib.EstimateReflsForBestColor(1, inks, new[] { 50 }, Paper);
+            double[] dBest = colorLib.EstimateReflsForBestColor(1, inks, new[] { 50 }, Spectra.Paper);
             Assert.True(dBest[22] < 0.5 * (0.9 + Spectra.Cyan[22]));
         }
 
@@ -99,10 +95,10 @@ namespace ColorLibWrapper.Tests
         public void EstimateRefls_RejectsWhatItCannotMix()
         {
             double[][] inks = new[] { Spectra.Cyan, Spectra.Magenta, Spectra.Yellow };
-            Assert.Throws<ArgumentException>(() => colorLib.EstimateRefls(4, inks, new[] { 10, 10, 10 }, Paper));
+            Assert.Throws<ArgumentException>(() => colorLib.EstimateRefls(4, inks, new[] { 10, 10, 10 }, Spectra.Paper));
             Assert.Throws<ArgumentException>(() => colorLib.EstimateRefls(1, inks, new[] { 10 }, new double[30]));
-            Assert.Throws<ColorLibCalculationException>(() => colorLib.EstimateRefls(2, new[] { Spectra.Cyan, null, null }, new[] { 10, 10 }, Paper));
-            Assert.Throws<ColorLibCalculationException>(() => colorLib.EstimateReflsForBestColor(1, inks, new[] { 150 }, Paper));
+            Assert.Throws<ColorLibCalculationException>(() => colorLib.EstimateRefls(2, new[] { Spectra.Cyan, null, null }, new[] { 10, 10 }, Spectra.Paper));
+            Assert.Throws<ColorLibCalculationException>(() => colorLib.EstimateReflsForBestColor(1, inks, new[] { 150 }, Spectra.Paper));
         }
 
         private class Tolerance : System.Collections.Generic.IEqualityComparer<double>

@@ -22,6 +22,8 @@ namespace ColorLibWrapper.Tests
 
         public static double[] Flat(double dRefl) => Make(nm => dRefl);
 
+        public static readonly double[] Paper = Flat(0.9);
+
         /// <summary>
         /// Paper-like high reflectance with one absorption band of the given depth, centre and half-width.
         /// </summary>
