@@ -2,6 +2,7 @@ namespace ColorLibWrapper
 {
     using System;
     using System.Drawing;
+    using System.Linq;
     public partial class ColorLib
     {
         /// <summary>
@@ -130,10 +131,8 @@ namespace ColorLibWrapper
         {
             int[] iPercent = ValidateEstimateReflsParamsAndUpdateTintPercents(iNumberOfInks, dInkRefls, iInkPercents, dPaperRefls);
             double[] pdColorTintRefls = new double[0x1f];
-            // dInkRefls must hold at least 3 entries even when fewer inks are used, because
-            // indices 0 to 2 are always read here. A shorter array throws
-            // IndexOutOfRangeException.
-            if (!EstimateReflsEx(iNumberOfInks, dInkRefls[0], dInkRefls[1], dInkRefls[2], iPercent, dPaperRefls, pdColorTintRefls))
+            // dInkRefls needs one entry per ink; a slot past its end is passed as null.
+            if (!EstimateReflsEx(iNumberOfInks, dInkRefls[0], dInkRefls.ElementAtOrDefault(1), dInkRefls.ElementAtOrDefault(2), iPercent, dPaperRefls, pdColorTintRefls))
             {
                 throw new ColorLibCalculationException("EstimateReflsEx() returned false.");
             }
@@ -154,9 +153,9 @@ namespace ColorLibWrapper
             {
                 throw new ArgumentNullException();
             }
-            // More than 3 percents would overflow the 3-slot copy below. The paper spectrum must
-            // have exactly 31 samples.
-            if (((iNumberOfInks < 1) || (iNumberOfInks > 3)) || ((iInkPercents.Length > 3) || (dPaperRefls.Length != 0x1f)))
+            // More than 3 percents would overflow the 3-slot copy below. Each ink needs its
+            // spectrum, and the paper spectrum must have exactly 31 samples.
+            if (((iNumberOfInks < 1) || (iNumberOfInks > 3)) || ((dInkRefls.Length < iNumberOfInks) || (iInkPercents.Length > 3) || (dPaperRefls.Length != 0x1f)))
             {
                 throw new ArgumentException();
             }
@@ -176,7 +175,7 @@ namespace ColorLibWrapper
         {
             int[] iPercent = ValidateEstimateReflsParamsAndUpdateTintPercents(iNumberOfInks, dInkRefls, iInkPercents, dPaperRefls);
             double[] pdColorTintRefls = new double[0x1f];
-            if (!EstimateReflsExForBestVisualColor(iNumberOfInks, dInkRefls[0], dInkRefls[1], dInkRefls[2], iPercent, dPaperRefls, pdColorTintRefls))
+            if (!EstimateReflsExForBestVisualColor(iNumberOfInks, dInkRefls[0], dInkRefls.ElementAtOrDefault(1), dInkRefls.ElementAtOrDefault(2), iPercent, dPaperRefls, pdColorTintRefls))
             {
                 throw new ColorLibCalculationException("EstimateReflsExForBestVisualColor() returned false.");
             }

@@ -81,13 +81,13 @@ namespace ColorLibWrapper.Tests
         public void EstimateRefls_MixesTheInksOnThePaper()
         {
             double[][] inks = new[] { Spectra.Cyan, Spectra.Magenta, Spectra.Yellow };
-            Assert.Equal(Spectra.Cyan, colorLib.EstimateRefls(1, inks, new[] { 100 }, Spectra.Paper), new Tolerance());
+            Assert.Equal(Spectra.Cyan, colorLib.EstimateRefls(1, new[] { Spectra.Cyan }, new[] { 100 }, Spectra.Paper), new Tolerance());
             Assert.Equal(Spectra.Paper, colorLib.EstimateRefls(3, inks, new[] { 0, 0, 0 }, Spectra.Paper), new Tolerance());
             // Half cyan, half magenta: Demichel weights of 1/4 for paper, each ink and their overprint.
             double[] dMix = colorLib.EstimateRefls(2, inks, new[] { 50, 50 }, Spectra.Paper);
             Assert.Equal(0.25 * (0.9 + Spectra.Cyan[13] + Spectra.Magenta[13] + Spectra.Cyan[13] * Spectra.Magenta[13] / 0.9), dMix[13], 12);
             // Yule-Nielsen n = 2 gives a darker half tone than Murray-Davies.
-            double[] dBest = colorLib.EstimateReflsForBestColor(1, inks, new[] { 50 }, Spectra.Paper);
+            double[] dBest = colorLib.EstimateReflsForBestColor(1, new[] { Spectra.Cyan }, new[] { 50 }, Spectra.Paper);
             Assert.True(dBest[22] < 0.5 * (0.9 + Spectra.Cyan[22]));
         }
 
@@ -97,6 +97,7 @@ namespace ColorLibWrapper.Tests
             double[][] inks = new[] { Spectra.Cyan, Spectra.Magenta, Spectra.Yellow };
             Assert.Throws<ArgumentException>(() => colorLib.EstimateRefls(4, inks, new[] { 10, 10, 10 }, Spectra.Paper));
             Assert.Throws<ArgumentException>(() => colorLib.EstimateRefls(1, inks, new[] { 10 }, new double[30]));
+            Assert.Throws<ArgumentException>(() => colorLib.EstimateRefls(2, new[] { Spectra.Cyan }, new[] { 10, 10 }, Spectra.Paper));
             Assert.Throws<ColorLibCalculationException>(() => colorLib.EstimateRefls(2, new[] { Spectra.Cyan, null, null }, new[] { 10, 10 }, Spectra.Paper));
             Assert.Throws<ColorLibCalculationException>(() => colorLib.EstimateReflsForBestColor(1, inks, new[] { 150 }, Spectra.Paper));
         }
