@@ -10,6 +10,13 @@ namespace ColorLibWrapper
         private const string ColorLibDllFileName = "ColorLibIII";
 
         /// <summary>
+        /// Slots of each HiFi and Hexachrome constants array: one per EHiFiWeights or
+        /// EHexachromeWeights member.
+        /// </summary>
+        private const int HiFiWeightCount = (int)ColorSpace.EHiFiWeights.HiFi_BLACK_GREENWEIGHT + 1;
+        private const int HexachromeWeightCount = (int)ColorSpace.EHexachromeWeights.Hexachrome_BLACK_SECONDARYWEIGHT + 1;
+
+        /// <summary>
         /// All entry points use stdcall and return a bool success flag. Wrappers turn false into
         /// ColorLibCalculationException.
         /// </summary>
@@ -116,11 +123,11 @@ namespace ColorLibWrapper
         [DllImport("ColorLibIII", CallingConvention=CallingConvention.StdCall, CharSet=CharSet.Unicode, EntryPoint="SetHiFiConstants", ExactSpelling=true)]
         public static extern void SetHiFiConstants(double[] dCenterWavelengths, double[] dRedWeights, double[] dGreenWeights, double[] dBlueWeights);
         [DllImport("ColorLibIII", CallingConvention=CallingConvention.StdCall, CharSet=CharSet.Unicode, EntryPoint="GetHiFiConstants", ExactSpelling=true)]
-        public static extern void GetHiFiConstants([MarshalAs(UnmanagedType.LPArray, SizeConst=(int)ColorSpace.EHiFiWeights.HiFi_BLACK_GREENWEIGHT + 1)] ref double[] dCenterWavelen, [MarshalAs(UnmanagedType.LPArray, SizeConst=(int)ColorSpace.EHiFiWeights.HiFi_BLACK_GREENWEIGHT + 1)] ref double[] dRedWeights, [MarshalAs(UnmanagedType.LPArray, SizeConst=(int)ColorSpace.EHiFiWeights.HiFi_BLACK_GREENWEIGHT + 1)] ref double[] dGreenWeights, [MarshalAs(UnmanagedType.LPArray, SizeConst=(int)ColorSpace.EHiFiWeights.HiFi_BLACK_GREENWEIGHT + 1)] ref double[] dBlueWeights);
+        public static extern void GetHiFiConstants([MarshalAs(UnmanagedType.LPArray, SizeConst=HiFiWeightCount)] ref double[] dCenterWavelen, [MarshalAs(UnmanagedType.LPArray, SizeConst=HiFiWeightCount)] ref double[] dRedWeights, [MarshalAs(UnmanagedType.LPArray, SizeConst=HiFiWeightCount)] ref double[] dGreenWeights, [MarshalAs(UnmanagedType.LPArray, SizeConst=HiFiWeightCount)] ref double[] dBlueWeights);
         [DllImport("ColorLibIII", CallingConvention=CallingConvention.StdCall, CharSet=CharSet.Unicode, EntryPoint="SetHexachromeConstants", ExactSpelling=true)]
         public static extern void SetHexachromeConstants(double[] dCenterWavelen, double[] dWeight1, double[] dWeight2);
         [DllImport("ColorLibIII", CallingConvention=CallingConvention.StdCall, CharSet=CharSet.Unicode, EntryPoint="GetHexachromeConstants", ExactSpelling=true)]
-        public static extern void GetHexachromeConstants([MarshalAs(UnmanagedType.LPArray, SizeConst=(int)ColorSpace.EHexachromeWeights.Hexachrome_BLACK_SECONDARYWEIGHT + 1)] ref double[] dCenterWavelen, [MarshalAs(UnmanagedType.LPArray, SizeConst=(int)ColorSpace.EHexachromeWeights.Hexachrome_BLACK_SECONDARYWEIGHT + 1)] ref double[] dWeight1, [MarshalAs(UnmanagedType.LPArray, SizeConst=(int)ColorSpace.EHexachromeWeights.Hexachrome_BLACK_SECONDARYWEIGHT + 1)] ref double[] dWeight2);
+        public static extern void GetHexachromeConstants([MarshalAs(UnmanagedType.LPArray, SizeConst=HexachromeWeightCount)] ref double[] dCenterWavelen, [MarshalAs(UnmanagedType.LPArray, SizeConst=HexachromeWeightCount)] ref double[] dWeight1, [MarshalAs(UnmanagedType.LPArray, SizeConst=HexachromeWeightCount)] ref double[] dWeight2);
         [DllImport("ColorLibIII", CallingConvention=CallingConvention.StdCall, CharSet=CharSet.Unicode, EntryPoint="FindMaxDensityPoints", ExactSpelling=true)]
         public static extern bool FindMaxDensityPoints(double[] dRefls, [MarshalAs(UnmanagedType.LPArray, SizeConst=(int)ColorSpace.EConstants.E_NMAXDENSITYPEAKS)] ref ColorStructs.MAXDENINFO[] tMaxInfos, [Out] int iNum);
         [DllImport("ColorLibIII", CallingConvention=CallingConvention.StdCall, CharSet=CharSet.Unicode, EntryPoint="ChooseBPWavelen", ExactSpelling=true)]
