@@ -1,8 +1,6 @@
 namespace ColorLibWrapper
 {
     using System;
-    using System.CodeDom.Compiler;
-    using System.Resources;
     using System.Runtime.Serialization;
 
     /// <summary>

@@ -1,6 +1,5 @@
 namespace ColorLibWrapper
 {
-    using System.Runtime.CompilerServices;
     using System.Runtime.InteropServices;
     namespace ColorSpace
     {

@@ -1,4 +1,3 @@
-using System;
 using ColorLibWrapper.ColorSpace;
 
 namespace ColorLibWrapper.ColorMath16
