@@ -30,17 +30,17 @@ namespace ColorLibWrapper
         /// </summary>
         public virtual Color XYZtoRGB(ColorSpace.XYZ xyz)
         {
-            double num = xyz.X / 100.0;
-            double num2 = xyz.Y / 100.0;
-            double num3 = xyz.Z / 100.0;
+            double dX = xyz.X / 100.0;
+            double dY = xyz.Y / 100.0;
+            double dZ = xyz.Z / 100.0;
             // Linear RGB from XYZ using the sRGB matrix. Components may come out negative or above
             // 1 for colours outside the sRGB gamut.
-            double dRed = ((num * 3.2406) + (num2 * -1.5372)) + (num3 * -0.4986);
-            double dGreen = ((num * -0.9689) + (num2 * 1.87558)) + (num3 * 0.0415);
-            double dBlue = ((num * 0.0557) + (num2 * -0.204)) + (num3 * 1.057);
-            dRed = RGBCuttOff(dRed) * 255.0;
-            dGreen = RGBCuttOff(dGreen) * 255.0;
-            dBlue = RGBCuttOff(dBlue) * 255.0;
+            double dRed = ((dX * 3.2406) + (dY * -1.5372)) + (dZ * -0.4986);
+            double dGreen = ((dX * -0.9689) + (dY * 1.87558)) + (dZ * 0.0415);
+            double dBlue = ((dX * 0.0557) + (dY * -0.204)) + (dZ * 1.057);
+            dRed = LinearToSRGB(dRed) * 255.0;
+            dGreen = LinearToSRGB(dGreen) * 255.0;
+            dBlue = LinearToSRGB(dBlue) * 255.0;
             // A negative (out-of-gamut) channel is clamped to 0.
             int red = (int)Math.Max(0.0, dRed);
             int green = (int)Math.Max(0.0, dGreen);
@@ -66,15 +66,13 @@ namespace ColorLibWrapper
         /// sRGB transfer curve: a linear segment below 0.0031308 and a 1/2.4 power above it. For
         /// example, 0.5 becomes 1.055 * 0.5^(1/2.4) - 0.055, about 0.735.
         /// </summary>
-        private static double RGBCuttOff(double v)
+        private static double LinearToSRGB(double v)
         {
-            if (v > 0.0031308000907301903)
+            if (v > 0.0031308f)
             {
-                v = (1.055 * Math.Pow(v, 0.41666666666666669)) - 0.055;
-                return v;
+                return (1.055 * Math.Pow(v, 1.0 / 2.4)) - 0.055;
             }
-            v *= 12.92;
-            return v;
+            return v * 12.92;
         }
 
         /// <summary>
@@ -159,12 +157,12 @@ namespace ColorLibWrapper
             {
                 throw new ArgumentException();
             }
-            int[] pdColorTintRefls = new int[3];
+            int[] iPercent = new int[3];
             for (int i = 0; i < iInkPercents.Length; i++)
             {
-                pdColorTintRefls[i] = iInkPercents[i];
+                iPercent[i] = iInkPercents[i];
             }
-            return pdColorTintRefls;
+            return iPercent;
         }
 
         /// <summary>
@@ -247,12 +245,11 @@ namespace ColorLibWrapper
             {
                 throw new NullReferenceException();
             }
-            uint red = 0;
-            // The native call fills a packed RGB value as a uint. The local name "red" holds the
-            // whole colour, not just one channel.
-            if (ReflToRGB(dRefls, eIllumObs, ref red))
+            uint rgb = 0;
+            // The native call fills a packed RGB value as a uint.
+            if (ReflToRGB(dRefls, eIllumObs, ref rgb))
             {
-                return red;
+                return rgb;
             }
             throw new ColorLibCalculationException("ReflToRGB() returned false.");
         }
@@ -340,11 +337,11 @@ namespace ColorLibWrapper
         /// </summary>
         public uint XYZtoRGBColorLib(ColorSpace.XYZ xyz)
         {
-            uint red = 0;
+            uint rgb = 0;
             ColorStructs.XYZCOORD xyzcoord = ConvertFrom(xyz);
-            if (XYZtoRGB(ref xyzcoord, ref red))
+            if (XYZtoRGB(ref xyzcoord, ref rgb))
             {
-                return red;
+                return rgb;
             }
             throw new ColorLibCalculationException("XYZtoRGB() returned false.");
         }
