@@ -14,7 +14,7 @@ namespace ColorLibWrapper
         /// 31 samples, matching NM_START 400 to NM_END 700 in NM_STEP 10 steps: (700 - 400) / 10 +
         /// 1 = 31.
         /// </summary>
-        public const int NumWavelenghts = 0x1f;
+        public const int NumWavelenghts = 31;
 
         /// <summary>
         /// Plain CIELAB difference; the weights passed on are 0 because DE_LAB ignores them.
@@ -128,7 +128,7 @@ namespace ColorLibWrapper
         public double[] EstimateRefls(int iNumberOfInks, double[][] dInkRefls, int[] iInkPercents, double[] dPaperRefls)
         {
             int[] iPercent = ValidateEstimateReflsParamsAndUpdateTintPercents(iNumberOfInks, dInkRefls, iInkPercents, dPaperRefls);
-            double[] pdColorTintRefls = new double[0x1f];
+            double[] pdColorTintRefls = new double[NumWavelenghts];
             // dInkRefls needs one entry per ink; a slot past its end is passed as null.
             if (!EstimateReflsEx(iNumberOfInks, dInkRefls[0], dInkRefls.ElementAtOrDefault(1), dInkRefls.ElementAtOrDefault(2), iPercent, dPaperRefls, pdColorTintRefls))
             {
@@ -153,7 +153,7 @@ namespace ColorLibWrapper
             }
             // More than 3 percents would overflow the 3-slot copy below. Each ink needs its
             // spectrum, and the paper spectrum must have exactly 31 samples.
-            if (((iNumberOfInks < 1) || (iNumberOfInks > 3)) || ((dInkRefls.Length < iNumberOfInks) || (iInkPercents.Length > 3) || (dPaperRefls.Length != 0x1f)))
+            if (((iNumberOfInks < 1) || (iNumberOfInks > 3)) || ((dInkRefls.Length < iNumberOfInks) || (iInkPercents.Length > 3) || (dPaperRefls.Length != NumWavelenghts)))
             {
                 throw new ArgumentException();
             }
@@ -172,7 +172,7 @@ namespace ColorLibWrapper
         public double[] EstimateReflsForBestColor(int iNumberOfInks, double[][] dInkRefls, int[] iInkPercents, double[] dPaperRefls)
         {
             int[] iPercent = ValidateEstimateReflsParamsAndUpdateTintPercents(iNumberOfInks, dInkRefls, iInkPercents, dPaperRefls);
-            double[] pdColorTintRefls = new double[0x1f];
+            double[] pdColorTintRefls = new double[NumWavelenghts];
             if (!EstimateReflsExForBestVisualColor(iNumberOfInks, dInkRefls[0], dInkRefls.ElementAtOrDefault(1), dInkRefls.ElementAtOrDefault(2), iPercent, dPaperRefls, pdColorTintRefls))
             {
                 throw new ColorLibCalculationException("EstimateReflsExForBestVisualColor() returned false.");
@@ -468,7 +468,7 @@ namespace ColorLibWrapper
             {
                 throw new NullReferenceException();
             }
-            double[] pdRefls = new double[0x1f];
+            double[] pdRefls = new double[NumWavelenghts];
             if (CombineInkColors(dInk1Refls, dInk2Refls, pdRefls))
             {
                 return pdRefls;
@@ -482,7 +482,7 @@ namespace ColorLibWrapper
             {
                 throw new NullReferenceException();
             }
-            double[] pdRefls = new double[0x1f];
+            double[] pdRefls = new double[NumWavelenghts];
             if (Combine3InkColors(dInk1Refls, dInk2Refls, dInk3Refls, pdRefls))
             {
                 return pdRefls;

@@ -75,9 +75,9 @@ namespace ColorLibWrapper
             NM_END = 700,
             NM_STEP = 10,
             MAXWAVELENCOMPONENT = 30,
-            NUM_WAVELEN = 0x1f,
+            NUM_WAVELEN = 31,
             NUM_POSSIBLE_INKS = 3,
-            MAX_DENSITY_STEPS = 0x10
+            MAX_DENSITY_STEPS = 16
         }
 
         /// <summary>

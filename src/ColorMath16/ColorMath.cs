@@ -52,7 +52,7 @@ namespace ColorLibWrapper.ColorMath16
 
             // Runs over samples 0 through 15, matching SupportedRefls and the width of each weight
             // row.
-            for (var j = 0; j <= 15; j++)
+            for (var j = 0; j < SupportedRefls; j++)
             {
                 // Sums are kept in float; a reflectance of 1.0 at every sample gives each total as
                 // the sum of its weight row.
