@@ -7,9 +7,9 @@ using Xunit;
 namespace ColorLibWrapper.Tests
 {
     /// <summary>
-    /// The jobs that ColorLib computes in C# alone, without the native engine.
+    /// The calculations that ColorLib does in C# alone, without the native engine.
     /// </summary>
-    public class ManagedJobsTests
+    public class ManagedCalculationsTests
     {
         private readonly ColorLib colorLib = new ColorLib();
 
