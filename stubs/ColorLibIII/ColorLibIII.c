@@ -126,17 +126,23 @@ static int ToXYZ(const double* r, int io, cmsCIEXYZ* xyz)
     return 1;
 }
 
+int XYZToCIELab(const cmsCIEXYZ* xyz, int io, cmsCIELab* lab)
+{
+    cmsCIEXYZ white;
+    if (!xyz || !lab || !ToXYZ(NULL, io, &white)) return 0;
+    cmsXYZ2Lab(&white, lab, xyz);
+    return 1;
+}
+
 static int ToLab(const double* r, int io, cmsCIELab* lab)
 {
-    cmsCIEXYZ xyz, white;
-    if (!r || !ToXYZ(r, io, &xyz) || !ToXYZ(NULL, io, &white)) return 0;
-    cmsXYZ2Lab(&white, lab, &xyz);
-    return 1;
+    cmsCIEXYZ xyz;
+    return r && ToXYZ(r, io, &xyz) && XYZToCIELab(&xyz, io, lab);
 }
 
 int ReflToXYZ(const double* r, int io, cmsCIEXYZ* xyz) { return r && xyz && ToXYZ(r, io, xyz); }
 
-int ReflToCIELAB(const double* r, int io, cmsCIELab* lab) { return lab && ToLab(r, io, lab); }
+int ReflToCIELAB(const double* r, int io, cmsCIELab* lab) { return ToLab(r, io, lab); }
 
 int CIELabToCIELCH(const cmsCIELab* lab, cmsCIELCh* lch)
 {
@@ -159,14 +165,6 @@ int ReflToHunterLAB(const double* r, int io, cmsCIELab* lab)
     lab->L = 100 * q;
     lab->a = q > 0 ? ka * (xyz.X / w.X - y) / q : 0;
     lab->b = q > 0 ? kb * (y - xyz.Z / w.Z) / q : 0;
-    return 1;
-}
-
-int XYZToCIELab(const cmsCIEXYZ* xyz, int io, cmsCIELab* lab)
-{
-    cmsCIEXYZ white;
-    if (!xyz || !lab || !ToXYZ(NULL, io, &white)) return 0;
-    cmsXYZ2Lab(&white, lab, xyz);
     return 1;
 }
 
